@@ -98,6 +98,8 @@ public class MemoryController : MonoBehaviour {
 		skyboxColorList.Add (new Color(0.080f, 0.300f, 0.080f, 1.000f));
 		skyboxColorList.Add (new Color(0.300f, 0.080f, 0.080f, 1.000f));
 		skyboxColorList.Add (new Color(0.440f, 0.080f, 0.300f, 1.000f));
+
+		Instantiate (screenshotControllerPrefab);
 	}
 
 	void Start () {

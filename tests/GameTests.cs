@@ -68,4 +68,20 @@ public class GameTests : IDisposable {
 		Assert.True(game.mainMenu.activeSelf);
 		Assert.Empty(game.cards);
 	}
+
+	[Fact]
+	public void F3SavesAScreenshotPerDevice () {
+		(int, int) before = (UnityEngine.Screen.width, UnityEngine.Screen.height);
+		game.Do("key F3");
+		string[] files = Directory.GetFiles(Path.Combine(dataPath, "screenshots"));
+		Assert.Equal(6, files.Length);
+		foreach (string file in files) {
+			byte[] png = File.ReadAllBytes(file);
+			int width = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16));
+			int height = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20));
+			Assert.StartsWith(width + "x" + height + " ", Path.GetFileName(file));
+		}
+		Assert.Contains(files, file => Path.GetFileName(file).StartsWith("2732x2048 12,9 iPad "));
+		Assert.Equal(before, (UnityEngine.Screen.width, UnityEngine.Screen.height));
+	}
 }
