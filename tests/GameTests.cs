@@ -33,6 +33,17 @@ public class GameTests : IDisposable {
 		return card.transform.eulerAngles.y < 90f;
 	}
 
+	/// <summary>
+	/// Presses the mode button until it reads mode, at most once round, then starts.
+	/// </summary>
+	void StartAgainst (string mode) {
+		for (int i = 0; i < 5 && game.modeText.text != mode; i++) {
+			game.Do("switchSecondPlayerType");
+		}
+		Assert.Equal(mode, game.modeText.text);
+		game.Do("startGame");
+	}
+
 	MemoryCard[] FaceUpCards => game.cards.Where(FaceUp).ToArray();
 
 	[Fact]
@@ -71,11 +82,7 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void ComputerTakesASeenPairThenPrefersUnseenCards () {
-		for (int i = 0; i < 3; i++) {
-			game.Do("switchSecondPlayerType");
-		}
-		Assert.Equal("VS CPU HARD", game.modeText.text);
-		game.Do("startGame");
+		StartAgainst("VS CPU HARD");
 		MemoryCard[] seen = { Card(0), Card(1), Card(2), Card(3) };
 		Card(2).wasVisible = Card(3).wasVisible = Card(5).wasVisible = Card(5, 1).wasVisible = true;
 		Click(Card(0));
@@ -94,11 +101,7 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void TwoPlayersScoreAndHandOverTheTurn () {
-		for (int i = 0; i < 4; i++) {
-			game.Do("switchSecondPlayerType");
-		}
-		Assert.Equal("TWO PLAYERS", game.modeText.text);
-		game.Do("startGame");
+		StartAgainst("TWO PLAYERS");
 		Transform player1 = game.player1Score.transform.parent, player2 = game.player2Score.transform.parent;
 		Assert.Equal((1.5f, 1f, 0.5f, 0.5f), (player1.localScale.x, game.player1Score.color.a, player2.localScale.x, game.player2Score.color.a));
 		Click(Card(0));
@@ -126,8 +129,7 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void PauseRestartAndEnd () {
-		game.Do("switchSecondPlayerType");
-		game.Do("startGame");
+		StartAgainst("VS CPU EASY");
 		game.Do("pauseGame");
 		Assert.True(game.pauseMenu.activeSelf);
 		Assert.False(game.pauseText.transform.parent.gameObject.activeSelf);
@@ -154,8 +156,7 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void ComputerWaitsInPause () {
-		game.Do("switchSecondPlayerType");
-		game.Do("startGame");
+		StartAgainst("VS CPU EASY");
 		Click(Card(0));
 		Click(Card(1));
 		PlayerLoop.Click(Card(2).gameObject);
