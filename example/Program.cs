@@ -93,8 +93,9 @@ public class Example {
 	public string Show () {
 		string open = string.Join(", ", new[] { mainMenu, collectionMenu, pauseMenu, inGamePanel }.Where(panel => panel.activeSelf).Select(panel => panel.name));
 		string screen = "open: " + open + "\nmode: " + modeText.text + "\ncards:";
-		for (int i = 0; i < cards.Length; i++) {
-			MemoryCard card = cards[i];
+		MemoryCard[] dealt = cards;
+		for (int i = 0; i < dealt.Length; i++) {
+			MemoryCard card = dealt[i];
 			screen += " " + i + (card.transform.eulerAngles.y < 90f ? "=" + card.cardId : "") + (card.pairFound ? "*" : "");
 		}
 		if (inGamePanel.activeSelf && player1Score.gameObject.activeInHierarchy) {
