@@ -103,8 +103,15 @@ namespace UnityEngine {
 			return gameObject.GetComponentInChildren<T>();
 		}
 
+		/// <summary>
+		/// As the engine does, a copy starts from its field initializers and takes the public fields.
+		/// </summary>
 		internal virtual Component Copy () {
-			return (Component)MemberwiseClone();
+			Component copy = (Component)System.Activator.CreateInstance(GetType());
+			foreach (FieldInfo field in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				field.SetValue(copy, field.GetValue(this));
+			}
+			return copy;
 		}
 	}
 
@@ -164,12 +171,6 @@ namespace UnityEngine {
 
 		internal void Call (string method) {
 			GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, System.Type.EmptyTypes)?.Invoke(this, null);
-		}
-
-		internal override Component Copy () {
-			MonoBehaviour copy = (MonoBehaviour)base.Copy();
-			copy.awoken = copy.started = false;
-			return copy;
 		}
 	}
 
