@@ -33,7 +33,7 @@ public class MemoryCard : MonoBehaviour {
 	void Update () {
 		// The texture is assigned once its async load finishes; until then the card renders with
 		// whatever texture the material starts with.
-		if (this.material.mainTexture == null && memoryRequest.textureRequest != null && memoryRequest.textureRequest.isDone) {
+		if (this.material.mainTexture == null && memoryRequest != null && memoryRequest.textureRequest != null && memoryRequest.textureRequest.isDone) {
 			this.material.mainTexture = memoryRequest.textureRequest.asset as Texture2D;
 		}
 
@@ -92,7 +92,7 @@ public class MemoryCard : MonoBehaviour {
 				transform.localScale = new Vector3(destinationScale, destinationScale, 1f);
 				isDestinationScaleReached = true;
 			}else{
-				transform.localScale += new Vector3(zoomBy, zoomBy, 1f);
+				transform.localScale += new Vector3(zoomBy, zoomBy, 0f);
 			}
 		}
 	}

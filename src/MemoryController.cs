@@ -109,7 +109,10 @@ public class MemoryController : MonoBehaviour {
 		loadTexturesAsync("card");
 		loadTexturesAsync("cardPrivate");
 
-		memoryCollectionNumber.text = collectedCards.Count.ToString() + " / " + cardTextureRequests.Count.ToString();		if (memoryCanvas == null) {
+		if (memoryCollectionNumber != null) {
+			memoryCollectionNumber.text = collectedCards.Count.ToString() + " / " + cardTextureRequests.Count.ToString();
+		}
+		if (memoryCanvas == null) {
 			createCards();
 		}
 	}
@@ -191,7 +194,7 @@ public class MemoryController : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape) && memoryMainMenu != null) {
 			if (memoryMainMenu.activeSelf) {
 				Application.Quit();
 			}else if (memoryCollectionMenu.activeSelf) {
@@ -351,7 +354,7 @@ public class MemoryController : MonoBehaviour {
 			}
 			// Only a human's finds are added to the collection, not the computer's.
 			if (!player2Turn || PlayerType.HUMAN_LOCAL.Equals(secondPlayerType) || PlayerType.NONE.Equals(secondPlayerType)) {
-				if (!firstTurnedCard.memoryRequest.isCollected) {
+				if (firstTurnedCard.memoryRequest != null && !firstTurnedCard.memoryRequest.isCollected) {
 					firstTurnedCard.memoryRequest.isCollected = true;
 					appendToCardCollection (firstTurnedCard.memoryRequest);
 				}
@@ -364,7 +367,9 @@ public class MemoryController : MonoBehaviour {
 			// All pairs found: start the end spin and turn the pause button into a quit button.
 			if (foundCardsNumber == cardNumber) {
 				StartCoroutine(startGameFinishRotations());
-				pauseButton.GetComponentInChildren<Text>().text = "Quit";
+				if (pauseButton != null) {
+					pauseButton.GetComponentInChildren<Text>().text = "Quit";
+				}
 			}
 		}else{
 			// A mismatch hands the turn over; the cards turn back on the next click.
@@ -402,7 +407,9 @@ public class MemoryController : MonoBehaviour {
 		if (!collectedCards.Contains (fileName)) {
 			collectedCards.Add(fileName);
 			collectionRequests.Add(memoryRequest.textureRequest);
-			memoryCollectionNumber.text = collectedCards.Count.ToString() + " / " + cardTextureRequests.Count.ToString();
+			if (memoryCollectionNumber != null) {
+				memoryCollectionNumber.text = collectedCards.Count.ToString() + " / " + cardTextureRequests.Count.ToString();
+			}
 
 			FileInfo collectionFile = new FileInfo (Application.persistentDataPath + "/" + collectionFileName);
 			StreamWriter sw;

@@ -78,6 +78,20 @@ public class GameTests : IDisposable {
 		game.Do("pauseGame");
 		Assert.True(game.mainMenu.activeSelf);
 		Assert.Empty(game.cards);
+
+		// With no canvas, Start deals at once; 9 pairs and 8 images leave one pair without an image.
+		PlayerLoop.NewScene();
+		MemoryController bare = new GameObject().AddComponent<MemoryController>();
+		(bare.cardPrefab, bare.screenshotControllerPrefab) = (game.controller.cardPrefab, game.controller.screenshotControllerPrefab);
+		(bare.cardsNumberX, bare.cardsNumberY) = (6, 3);
+		game.Do("key Escape");
+		Assert.All(game.cards, card => Assert.Equal(card.cardId == 8, card.memoryRequest == null));
+		for (byte id = 0; id < 9; id++) {
+			Click(Card(id));
+			Click(Card(id, 1));
+		}
+		Assert.All(game.cards, card => Assert.True(card.pairFound));
+		Assert.Equal(8, File.ReadAllLines(Path.Combine(dataPath, "collection.txt")).Length);
 	}
 
 	[Fact]
