@@ -165,7 +165,7 @@ public class MemoryController : MonoBehaviour {
 		for (byte j = 0; j < cardsNumberY; j++) {
 			for (byte i = 0; i < cardsNumberX; i++) {
 				Vector3 inCameraPos = creationPos + new Vector3 (Random.Range(0,80) - 40 ,0, Random.Range(0,40) - 20);
-				card = ((GameObject) Instantiate(cardPrefab, inCameraPos, Quaternion.identity)).GetComponent<MemoryCard>();
+				card = Instantiate(cardPrefab, inCameraPos, Quaternion.identity).GetComponent<MemoryCard>();
 				card.destination = destination;
 				card.memoryController = this;
 
